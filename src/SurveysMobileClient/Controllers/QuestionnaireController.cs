@@ -603,7 +603,7 @@ namespace SurveysMobileClient.Controllers
                  }//ifelse jump
 
                     //Eliminamos los controles y creamos la pregunta
-                    foreach (Control c in fques.panelQuestion.Controls)
+                    foreach (Control c in new ArrayList(fques.panelQuestion.Controls))
                     {
                         fques.panelQuestion.Controls.Remove(c);
                     }
