@@ -28,6 +28,12 @@ namespace SurveysMobileClient.Tests
             Config.connection = "wireless";
             Config.createFile(false);
             Assert.Equal(new[] { "connection=wireless", "url=", "user=Luis", "dni_user=", "notices=1", "simple=0" }, saved());
+
+            //Values with XML markup are saved and loaded again as they were
+            Config.user = "Luis & Ana <\"López\">";
+            Config.createFile(false);
+            typeof(Config).TypeInitializer.Invoke(null, null);
+            Assert.Equal("Luis & Ana <\"López\">", Config.user);
         }
     }
 }

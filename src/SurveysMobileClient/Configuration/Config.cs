@@ -198,7 +198,7 @@ namespace SurveysMobileClient.Configuration
                     { writer.WriteRaw(""); }
                 }
                 else
-                { writer.WriteRaw(m_config.Get(i)); }
+                { writer.WriteString(m_config.Get(i)); }
 
                 writer.WriteEndAttribute();
                 writer.WriteEndElement();
