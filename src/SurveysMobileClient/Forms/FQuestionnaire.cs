@@ -885,9 +885,9 @@ namespace SurveysMobileClient.Forms
                 int index = getTextBox("respoth_" + strid);
                 if (index != -1)
                 {
-                    string[] ints = (string[])((Button)sender).Tag; //Recover info for validate
+                    string[] arrparameters = (string[])((Button)sender).Tag; //Recover info for validate
                     if (ltextbox[index].Text != "" && ((Button)sender).Tag != null &&
-                        Utils.Utils.validateNumerical(ltextbox[index].Text, int.Parse(ints[0]), int.Parse(ints[1]), ints[2]) &&
+                        Utils.Utils.validateNumerical(ltextbox[index].Text, int.Parse(arrparameters[0]), int.Parse(arrparameters[1]), arrparameters[2]) &&
                         ltextbox[index + 1] != null && ltextbox[index + 1].Name.Equals("others_" + strid))
                     {
                         if (Utils.Utils.existsNumber(ltextbox[index].Text, ltextbox[index + 1].Text))
@@ -904,10 +904,10 @@ namespace SurveysMobileClient.Forms
                         }
                         ltextbox[index + 1].Text = ltextbox[index + 1].Text + middle + ltextbox[index].Text;
                     }
-                    else if (ints != null)
+                    else if (arrparameters != null)
                     {
-                        MessageBox.Show("El valor introducido no es correcto. La parte entera debe ser como máximo de " + ints[0] +
-                            " dígitos y la parte decimal de " + ints[1] + " dígitos.", "Error",
+                        MessageBox.Show("El valor introducido no es correcto. La parte entera debe ser como máximo de " + arrparameters[0] +
+                            " dígitos y la parte decimal de " + arrparameters[1] + " dígitos.", "Error",
                         MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
                     }
                 }
@@ -967,10 +967,10 @@ namespace SurveysMobileClient.Forms
             {
                 if (((Button)sender).Tag != null)
                 {
-                    string[] ints = (string[])((Button)sender).Tag; //Recover the names of two listbox
+                    string[] listnames = (string[])((Button)sender).Tag; //Recover the names of two listbox
 
-                    int index1 = getListBox(ints[0]);
-                    int index2 = getListBox(ints[1]);
+                    int index1 = getListBox(listnames[0]);
+                    int index2 = getListBox(listnames[1]);
 
                     if (index1 != -1 && index2 != -1)
                     {
