@@ -835,7 +835,7 @@ namespace SurveysMobileClient.Controllers
                                     if (node.SelectSingleNode("jump").InnerText.Equals("0"))
                                         jump = 0;
                                     else
-                                        jump = int.Parse(node.SelectSingleNode("jump").InnerText) - 1; ;
+                                        jump = int.Parse(node.SelectSingleNode("jump").InnerText) - 1;
 
                                 }
                             }
@@ -907,7 +907,7 @@ namespace SurveysMobileClient.Controllers
                                         {
                                             try
                                             {
-                                                jump = int.Parse(node.SelectSingleNode("jump").InnerText) - 1; ;
+                                                jump = int.Parse(node.SelectSingleNode("jump").InnerText) - 1;
                                             }
                                             catch (FormatException)
                                             {
@@ -1034,7 +1034,7 @@ namespace SurveysMobileClient.Controllers
                 // Escribir nodos hijos        
                 writer.WriteAttributeString("idsurvey", fques.MyIdSurvey.ToString());
 
-                writer.WriteAttributeString("date", DateTime.Parse(DateTime.Now.ToString()).ToString("yyyy-MM-dd HH:mm:ss"));
+                writer.WriteAttributeString("date", DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"));
 
                 //Escribimos las respuestas
                 if (hresults != null)
